@@ -27,14 +27,8 @@ static class Program {
         ga.middleY = float.Parse( args[7] );
         Put( ga.primaryProfile, args[8], 20 );
         Put( ga.secondaryProfile, args[9], 20 );
-        String[] columnProfiles = args[10].Split( ',' );
-        String[] innerColumnProfiles = args[11].Split( ',' );
-        for ( int slot = 0; slot < columnProfiles.Length; slot++ ) {
-            Put( ga.columnProfile + slot * 16, columnProfiles[slot], 16 );
-        }
-        for ( int slot = 0; slot < innerColumnProfiles.Length; slot++ ) {
-            Put( ga.innerColumnProfile + slot * 16, innerColumnProfiles[slot], 16 );
-        }
+        PutFloors( ga.columnProfile, args[10] );
+        PutFloors( ga.innerColumnProfile, args[11] );
 
         Console.WriteLine( DrawInTekla.Draw( &ga ) );
 
@@ -55,6 +49,14 @@ static class Program {
     static unsafe void Put( sbyte* field, String value, int size ) {
         for ( int i = 0; i < value.Length && i < size - 1; i++ ) {
             field[i] = (sbyte)value[i];
+        }
+    }
+
+    // Writes comma-separated profiles into 16-char slots, one a floor.
+    static unsafe void PutFloors( sbyte* field, String profiles ) {
+        String[] slots = profiles.Split( ',' );
+        for ( int slot = 0; slot < slots.Length; slot++ ) {
+            Put( field + slot * 16, slots[slot], 16 );
         }
     }
 
