@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using System.Runtime.InteropServices;
 
 namespace StructureGenerator {
     public class SgForm : Form {
@@ -15,10 +14,9 @@ namespace StructureGenerator {
             AutoScaleMode = AutoScaleMode.Font;
         }
         /// <summary>
-        /// The MarshalAs attribute marshals the flag as a one-byte value; the base Dispose still
-        /// runs when Cleanup throws.
+        /// The base Dispose still runs when Cleanup throws.
         /// </summary>
-        protected override void Dispose( [MarshalAs(UnmanagedType.U1)] Boolean disposing ) {
+        protected override void Dispose( Boolean disposing ) {
             try {
                 if ( disposing ) {
                     Cleanup();
@@ -29,11 +27,10 @@ namespace StructureGenerator {
             }
         }
         void Cleanup() {
-            System.ComponentModel.IContainer cp = components;
             // The components container is set in InitializeComponent, but the check keeps Cleanup
             // safe to run if it was never created.
-            if ( cp != null ) {
-                cp.Dispose();
+            if ( components != null ) {
+                components.Dispose();
             }
         }
         private System.ComponentModel.Container components = null;
