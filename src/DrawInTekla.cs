@@ -91,7 +91,7 @@ public unsafe class DrawInTekla {
                         // per-floor inner profile, while the two edge rows use the outer column
                         // profile.
                         double py = originY + middleY;
-                        ParamGrid grid = new ParamGrid(px, py, baseZ + 0.0,
+                        ParamGrid grid = new ParamGrid(px, py, baseZ,
                                                        px, py, baseZ + floorHeight,
                                                        4, "column", innerColumnProfile, innerColumnMaterial,
                                                        Position.DepthEnum.BEHIND, Position.PlaneEnum.MIDDLE, Position.RotationEnum.FRONT);
@@ -109,8 +109,8 @@ public unsafe class DrawInTekla {
 
                     for ( int ix = 0; ix < countX; ix++ ) {
                         double px = ix * spanX + originX;
-                        double py = originY + 0.0;
-                        ParamGrid grid = new ParamGrid(px, py, baseZ + 0.0,
+                        double py = originY;
+                        ParamGrid grid = new ParamGrid(px, py, baseZ,
                                                        px, py, baseZ + floorHeight,
                                                        4, "column", columnProfile, columnMaterial,
                                                        Position.DepthEnum.BEHIND, Position.PlaneEnum.LEFT, Position.RotationEnum.FRONT);
@@ -127,7 +127,7 @@ public unsafe class DrawInTekla {
                     for ( int ix = 0; ix < countX; ix++ ) {
                         double px = ix * spanX + originX;
                         double py = originY + depthY;
-                        ParamGrid grid = new ParamGrid(px, py, baseZ + 0.0,
+                        ParamGrid grid = new ParamGrid(px, py, baseZ,
                                                        px, py, baseZ + floorHeight,
                                                        4, "column", columnProfile, columnMaterial,
                                                        Position.DepthEnum.BEHIND, Position.PlaneEnum.RIGHT, Position.RotationEnum.FRONT);
@@ -185,7 +185,7 @@ public unsafe class DrawInTekla {
                     for ( int ix = 0; ix < countX; ix++ ) {
                         double px = ix * spanX + originX;
                         double py = originY + middleY;
-                        ParamGrid grid = new ParamGrid(px, py, baseZ + 0.0,
+                        ParamGrid grid = new ParamGrid(px, py, baseZ,
                                                        px, py, topZ,
                                                        4, "column", columnProfile, columnMaterial,
                                                        Position.DepthEnum.BEHIND, Position.PlaneEnum.MIDDLE, Position.RotationEnum.FRONT);
@@ -201,8 +201,8 @@ public unsafe class DrawInTekla {
 
                     for ( int ix = 0; ix < countX; ix++ ) {
                         double px = ix * spanX + originX;
-                        double py = originY + 0.0;
-                        ParamGrid grid = new ParamGrid(px, py, baseZ + 0.0,
+                        double py = originY;
+                        ParamGrid grid = new ParamGrid(px, py, baseZ,
                                                        px, py, topZ,
                                                        4, "column", columnProfile, columnMaterial,
                                                        Position.DepthEnum.BEHIND, Position.PlaneEnum.LEFT, Position.RotationEnum.FRONT);
@@ -219,7 +219,7 @@ public unsafe class DrawInTekla {
                     for ( int ix = 0; ix < countX; ix++ ) {
                         double px = ix * spanX + originX;
                         double py = originY + depthY;
-                        ParamGrid grid = new ParamGrid(px, py, baseZ + 0.0,
+                        ParamGrid grid = new ParamGrid(px, py, baseZ,
                                                        px, py, topZ,
                                                        4, "column", columnProfile, columnMaterial,
                                                        Position.DepthEnum.BEHIND, Position.PlaneEnum.RIGHT, Position.RotationEnum.FRONT);
@@ -285,14 +285,11 @@ public unsafe class DrawInTekla {
                 view = modelViewEnum.Current;
             }
 
-            Tekla.Structures.Geometry3d.Vector vecX = new Tekla.Structures.Geometry3d.Vector( 1.0, 0.0, 0.0 );
-            view.ViewCoordinateSystem.AxisX = vecX;
+            view.ViewCoordinateSystem.AxisX = new Vector( 1.0, 0.0, 0.0 );
             view.ViewCoordinateSystem.AxisY = new Vector( 0.0, 1.0, 0.0 ); 
             // The work area extends r (8000) past the frame on every side; its top is floorCount *
             // floorHeight + r.
-            double k = -r + 0;
-
-            view.WorkArea.MinPoint = new Point(k,k,k);
+            view.WorkArea.MinPoint = new Point(-r,-r,-r);
             view.WorkArea.MaxPoint = new Point(widthX + r, depthY + r, floorCount * floorHeight + r);
             view.Modify();
             // The beam inserts only take effect after CommitChanges, and its result is returned as
